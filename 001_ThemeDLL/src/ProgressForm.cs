@@ -19,6 +19,7 @@ namespace ThemeDLL
         /// </summary>
         private bool totalSet = false;
         private Form MainForm;
+        public String ProgressFileName { get; set; }
         public ProgressForm()
         {
             InitializeComponent();
@@ -49,6 +50,13 @@ namespace ThemeDLL
                     this.progressBar1.Maximum = e.TotalFiles - 1;
                     totalSet = true;
                 }
+
+                // Without ProgressFileName the label shows the file count; with it, the label
+                // shows the name and the percentage, e.g. "pack.zip 40% complete".
+                if (String.IsNullOrEmpty(this.ProgressFileName))
+                    this.label1.Text = "Compression Processing." + e.TotalFiles.ToString() + " files";
+                else
+                    this.label1.Text = this.ProgressFileName + " " + (e.TotalFileBytes == 0 ? 0 : e.FileBytesProcessed * 100 / e.TotalFileBytes).ToString() + "% complete";
 
                 this.progressBar1.Value = e.CurrentFileNumber;
 
