@@ -33,16 +33,16 @@ namespace Win7_Theme_Converter
 
 
         // field for Os version
-        ThemeDLL.OsType OsVersion = OsType.invalid;
+        ThemeDLL.OsType OsVersion = OsType.Unknown;
 
         public Form1()
         {
             InitializeComponent();
             // get Os version, anything other than vista is treated as win7
             OsVersion = WindowsVersion.getOSInfo();
-            if (OsVersion == OsType.vista) OsVersion = OsType.vista;
+            if (OsVersion == OsType.WinVista) OsVersion = OsType.WinVista;
             else
-                OsVersion = OsType.win7;
+                OsVersion = OsType.Win7;
         }
 
         // form load event

@@ -19,9 +19,9 @@ namespace Win7_Theme_Converter
 
             {
 
-                case OsType.vista:
+                case OsType.WinVista:
 
-                case OsType.win7:
+                case OsType.Win7:
                     {
                         Application.EnableVisualStyles();
                         Application.SetCompatibleTextRenderingDefault(false);
@@ -29,7 +29,7 @@ namespace Win7_Theme_Converter
                         
                         break;
                     }
-                case OsType.win8:
+                case OsType.WinNewer:
                     {
                         MessageBox.Show("This program has not been tested for this Os. May behave in Unexpected ways.");
                         Application.EnableVisualStyles();
