@@ -1558,7 +1558,7 @@ namespace ThemeDLL
         public void writeSlideshow()
         {
             int indexVal = 0;
-            string[] slideShows = Directory.GetFiles(Environment.ExpandEnvironmentVariables(themeLocation + @"\DesktopBackGround"));
+            string[] slideShows = Directory.GetFiles(Environment.ExpandEnvironmentVariables(themeLocation + @"\DesktopBackground"));
 
             //check to make sure theme has background
                 if (OsVersion == OsType.Win7 && slideShows.Length > 1)
