@@ -187,6 +187,7 @@ namespace ThemeDLL
                 }
 
                 animation--;
+                gfx.ReleaseHdc();
             }
             else
             {

@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Microsoft.Deployment.Compression;
+using ThemeDLL;
+using Xunit;
+
+namespace ThemeConverter.Tests
+{
+    public class ThemePackTests
+    {
+        /// <summary>Copies a pack from tests/data (cabinets made with gcab -c -z) under Root.</summary>
+        private static string Pack(TestWindows win, string name)
+        {
+            string data = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(data, "data", name)))
+                data = Path.GetDirectoryName(data);
+            File.Copy(Path.Combine(data, "data", name), win.Root + @"\" + name);
+            return win.Root + @"\" + name;
+        }
+
+        [Fact]
+        public void ProcessesAThemePackIntoTheThemesFolderUnderItsDisplayName()
+        {
+            using (var win = new TestWindows())
+            {
+                var themePack = new ThemePack(Pack(win, "Ocean.themepack"), false);
+
+                themePack.ProcessThemePack();
+
+                string folder = win.Themes + @"\Ocean Breeze";
+                Assert.Equal(folder + @"\Ocean Breeze.theme", themePack.ThemeFile);
+                Assert.False(Directory.Exists(win.Themes + @"\Ocean"));
+                Assert.Equal(324, new FileInfo(folder + @"\DesktopBackground\sea.jpg").Length);
+                Assert.Contains(@"Wallpaper=" + folder + @"\DesktopBackground\sea.jpg", File.ReadAllText(themePack.ThemeFile));
+
+                var theme = new Theme(themePack.ThemeFile, null, null);
+                Assert.Equal("Ocean Breeze", theme.Name);
+                Assert.Equal(folder + @"\DesktopBackground\sea.jpg", theme.DesktopArray[0]);
+                Assert.Equal("NormalSize", theme.VisualArray[3]);
+            }
+        }
+
+        [Fact]
+        public void RefusesPacksWithoutAThemeOrWithEntriesOutsideTheirFolder()
+        {
+            using (var win = new TestWindows())
+            {
+                var noTheme = Assert.Throws<ArgumentException>(() => new ThemePack(Pack(win, "NoTheme.themepack"), false).ProcessThemePack());
+                Assert.StartsWith("Invalid themepack. There is no .theme file", noTheme.Message);
+
+                var escape = Assert.Throws<ArgumentException>(() => new ThemePack(Pack(win, "Escape.themepack"), false).ProcessThemePack());
+                Assert.StartsWith("Invalid themepack. A path points outside the theme folder", escape.Message);
+                Assert.Empty(Directory.GetFileSystemEntries(win.Themes));
+                Assert.False(File.Exists(win.Root + @"\user\AppData\Local\Microsoft\Windows\evil.txt"));
+            }
+        }
+
+        [Fact]
+        public void ProgressLabelShowsTheFileCountOrTheNamedFilesPercentage()
+        {
+            using (var form = new ProgressForm("Making ZipFile"))
+            {
+                var label = form.Controls.Find("label1", true)[0];
+                var progress = new ArchiveProgressEventArgs(ArchiveProgressType.FinishFile, "a.jpg", 1, 3, 10, 10, "", 0, 1, 0, 0, 40, 100);
+
+                form.updateProgress(null, progress);
+                Assert.Equal("Compression Processing.3 files", label.Text);
+
+                form.ProgressFileName = "pack.zip";
+                form.updateProgress(null, progress);
+                Assert.Equal("pack.zip 40% complete", label.Text);
+            }
+        }
+    }
+}
