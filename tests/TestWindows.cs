@@ -19,13 +19,19 @@ namespace ThemeConverter.Tests
         public TestWindows()
         {
             Directory.CreateDirectory(Themes);
-            string stubs = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(stubs, "stubs", "Windows")))
-                stubs = Path.GetDirectoryName(stubs);
-            CopyTree(Path.Combine(stubs, "stubs", "Windows"), Root + @"\Windows");
+            CopyTree(InRepository(Path.Combine("stubs", "Windows")), Root + @"\Windows");
             Environment.SetEnvironmentVariable("USERPROFILE", Root + @"\user");
             foreach (string name in new[] { "SystemRoot", "systemroot", "WinDir" })
                 Environment.SetEnvironmentVariable(name, Root + @"\Windows");
+        }
+
+        /// <summary>The path of a file or folder of the repository, found above the test's output.</summary>
+        public static string InRepository(string relativePath)
+        {
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(folder, relativePath)) && !Directory.Exists(Path.Combine(folder, relativePath)))
+                folder = Path.GetDirectoryName(folder);
+            return Path.Combine(folder, relativePath);
         }
 
         private static void CopyTree(string from, string to)

@@ -12,10 +12,7 @@ namespace ThemeConverter.Tests
         /// <summary>Copies a pack from tests/data (cabinets made with gcab -c -z) under Root.</summary>
         private static string Pack(TestWindows win, string name)
         {
-            string data = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(data, "data", name)))
-                data = Path.GetDirectoryName(data);
-            File.Copy(Path.Combine(data, "data", name), win.Root + @"\" + name);
+            File.Copy(TestWindows.InRepository(Path.Combine("tests", "data", name)), win.Root + @"\" + name);
             return win.Root + @"\" + name;
         }
 

@@ -341,15 +341,11 @@ namespace Microsoft.Deployment.Compression.Cab
             {
                 if (offset < position)
                     throw new ArchiveException("The cabinet's file offsets are out of order.");
-                Copy(null, offset - position);
+                CopyTo(null, offset - position);
             }
 
+            /// <summary>Copies the next bytes to output, or skips them when output is null.</summary>
             public void CopyTo(Stream output, long length)
-            {
-                Copy(output, length);
-            }
-
-            private void Copy(Stream output, long length)
             {
                 while (length > 0)
                 {
