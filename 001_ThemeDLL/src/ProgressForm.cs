@@ -28,6 +28,9 @@ namespace ThemeDLL
         {
             InitializeComponent();
             this.Text = name;
+            // The handle exists before the worker starts, so its events are marshalled (and wait
+            // for ShowDialog) even when the archive finishes before the form is shown.
+            this.CreateHandle();
         }
         public void updateProgress(object sender, ArchiveProgressEventArgs e)
         {
