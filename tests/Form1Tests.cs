@@ -1,3 +1,8 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Win7_Theme_Converter;
 using Xunit;
@@ -60,6 +65,44 @@ namespace ThemeConverter.Tests
 
                 name.Text = "";
                 Assert.False(convert.Enabled);
+            }
+        }
+
+        [Fact]
+        public void ConvertingToAThemeShowsThePreviewAndLeavesApplyEnabled()
+        {
+            using (var win = new TestWindows())
+            using (var form = new Form1())
+            using (var answer = new Timer { Interval = 200 })
+            {
+                string theme = win.Write(@"in\old\Old98.theme", @"[Control Panel\Desktop]
+Wallpaper={R}\in\files\Sea.bmp
+
+[boot]
+SCRNSAVE.EXE=
+");
+                Directory.CreateDirectory(win.Root + @"\in\files");
+                using (var sea = new Bitmap(4, 3))
+                    sea.Save(win.Root + @"\in\files\Sea.bmp");
+                form.Show();
+                typeof(Form1).GetField("themeFile", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, theme);
+                Find<TextBox>(form, "txtTheme98").Text = "Old98.theme";
+                // renames the theme in the Name Theme dialog, and closes an error box so that a failure ends the test
+                answer.Tick += (sender, e) =>
+                {
+                    foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f != form).ToArray())
+                    {
+                        if (open is NameTheme) ((NameTheme)open).ThemeName = "Sea Breeze";
+                        open.Close();
+                    }
+                };
+                answer.Start();
+
+                Find<Button>(form, "btnConvert").PerformClick();
+
+                Assert.Equal("Sea Breeze.theme", Find<TextBox>(form, "txtTheme98").Text);
+                Assert.NotNull(Find<PictureBox>(form, "picDesktop").Image);
+                Assert.True(Find<Button>(form, "btnApply").Enabled);
             }
         }
     }

@@ -135,7 +135,6 @@ namespace Win7_Theme_Converter
                             {
                                 MakeThemePack();
                                 btnApply.Enabled = false;
-                                picDesktop.Image = null;
                             }
 
                             else if (cboxZipFile.Checked && txtTheme98.Text != "")
@@ -143,7 +142,6 @@ namespace Win7_Theme_Converter
                                 MakeZipFile();
 
                                 btnApply.Enabled = false;
-                                picDesktop.Image = null;
 
                             }
 
@@ -183,7 +181,6 @@ namespace Win7_Theme_Converter
                                 btnApply.Enabled = false;
 
 
-                                picDesktop.Image = null;
 
                             }
                             else
@@ -194,7 +191,6 @@ namespace Win7_Theme_Converter
 
                                 btnApply.Enabled = false;
 
-                                picDesktop.Image = null;
 
                             }
                             else
@@ -226,7 +222,6 @@ namespace Win7_Theme_Converter
 
                                 btnApply.Enabled = false;
 
-                                picDesktop.Image = null;
 
                             }
                             else if (cboxZipFile.Checked && txtTheme98.Text != "")
@@ -235,7 +230,6 @@ namespace Win7_Theme_Converter
 
                                 btnApply.Enabled = false;
 
-                                picDesktop.Image = null;
 
                             }
                             else
@@ -267,6 +261,7 @@ namespace Win7_Theme_Converter
                 {
                     themeFile = Environment.ExpandEnvironmentVariables(tempTheme.ThemeLocation + "\\" + tempTheme.ThemeFileName);
                     txtTheme98.Text = themeFile.Substring(themeFile.LastIndexOf("\\") + 1);
+                    btnApply.Enabled = picDesktop.Image != null;
                 }
                 else
                 {

@@ -4,13 +4,16 @@
  * bitmaps decoded by libgdiplus (a blank 32x32 one for what it cannot read). Cursors from
  * LoadCursorFromFile are small records holding their frame count. Paths come as the program
  * wrote them ("/tmp/u\AppData\a.ico"): '\' is read as '/', as Mono's MONO_IOMAP does.
+ * Preloaded, it also gives native code (libgdiplus) Windows' reading of '\' in fopen.
  */
+#define _GNU_SOURCE
 #include <dlfcn.h>
 #include <pthread.h>
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <unistd.h>
 
 typedef int (*FromFile)(const uint16_t *name, void **bitmap);
 typedef int (*FromScan0)(int width, int height, int stride, int format, void *scan0, void **bitmap);
@@ -39,6 +42,23 @@ static char *unix_path(const char *path)
         if (*c == '\\')
             *c = '/';
     return copy;
+}
+
+/* The host's file system: a name holding '\' that does not exist as given is opened with '\'
+ * read as '/', as Windows does (libgdiplus opens image files with fopen). */
+FILE *fopen(const char *name, const char *mode)
+{
+    static FILE *(*host_fopen)(const char *, const char *);
+    char *unix_name;
+    FILE *f;
+    if (!host_fopen)
+        host_fopen = (FILE *(*)(const char *, const char *))dlsym(RTLD_NEXT, "fopen");
+    if (!strchr(name, '\\') || access(name, F_OK) == 0)
+        return host_fopen(name, mode);
+    unix_name = unix_path(name);
+    f = host_fopen(unix_name, mode);
+    free(unix_name);
+    return f;
 }
 
 /* Reads the whole file; NULL when it cannot be opened. */
