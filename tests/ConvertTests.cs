@@ -78,7 +78,7 @@ SCRNSAVE.EXE={R}\in\files\Sea.scr
             }
         }
 
-        /// <summary>A theme already in the Themes folder, naming files that do not exist.</summary>
+        /// <summary>A theme already in the Themes folder, naming files that do not exist and a library icon that does.</summary>
         private static Theme Installed(TestWindows win)
         {
             win.Write(@"user\AppData\Local\Microsoft\Windows\Themes\Rules\DesktopBackground\sea.bmp", "sea");
@@ -87,6 +87,9 @@ DefaultValue=%SystemRoot%\media\gone.wav
 
 [CLSID\{20D04FE0-3AEA-1069-A2D8-08002B30309D}\DefaultIcon]
 DefaultValue=%SystemRoot%\gone.ico
+
+[CLSID\{59031A47-3F72-44A7-89C5-5595FE6B30EE}\DefaultIcon]
+DefaultValue=%SystemRoot%\System32\imageres.dll,-27
 
 "), null, null);
         }
@@ -103,8 +106,24 @@ DefaultValue=%SystemRoot%\gone.ico
                 string written = File.ReadAllText(win.Themes + @"\Rules\Rules.theme");
                 Assert.Equal(Globalvars.SOUND[0], theme.SoundList[0]);
                 Assert.Contains(@"[CLSID\{20D04FE0-3AEA-1069-A2D8-08002B30309D}\DefaultIcon]" + Environment.NewLine + "DefaultValue=" + Globalvars.ICONS[0], written);
+                Assert.Contains(@"[CLSID\{59031A47-3F72-44A7-89C5-5595FE6B30EE}\DefaultIcon]" + Environment.NewLine + @"DefaultValue=%SystemRoot%\System32\imageres.dll,-27", written);
                 Assert.Contains(@"[AppEvents\Schemes\Apps\.Default\SystemAsterisk\.Current]" + Environment.NewLine + "DefaultValue=" + Globalvars.SOUND[0], written);
                 Assert.DoesNotContain(@"[AppEvents\Schemes\Apps\.Default\SystemAsterisk]", written);
+            }
+        }
+
+        [Fact]
+        public void TheFactoryThemeSavesAsAeroThemeInItsFolder()
+        {
+            using (var win = new TestWindows())
+            {
+                Directory.CreateDirectory(win.Root + @"\Windows\Resources\Themes");
+                var aero = new Theme(null, null, null);
+                aero.Changed = true;
+
+                aero.SaveTheme();
+
+                Assert.Contains("DisplayName=Windows 7", File.ReadAllText(win.Root + @"\Windows\Resources\Themes\aero.theme"));
             }
         }
     }

@@ -29,6 +29,9 @@ DefaultValue=Ocean
 [AppEvents\Schemes\Apps\.Default\SystemAsterisk\.Current]
 DefaultValue={R}\in\files\asterisk.wav
 
+[AppEvents\Schemes\Apps\.Default\SystemHand\.Current]
+DefaultValue={R}\in\files\asterisk.wav
+
 [Control Panel\Colors]
 Background=0 0 128
 WindowText=0 0 0
@@ -60,6 +63,7 @@ DisplayName=Ocean Breeze
             {
                 string file = WriteOcean(win);
                 string folder = @"%USERPROFILE%\AppData\Local\Microsoft\Windows\Themes\Ocean";
+                win.Write(@"in\old\notes.txt", "the user's own file, beside the theme");
 
                 var theme = new Theme(file, null, null);
 
@@ -74,7 +78,8 @@ DisplayName=Ocean Breeze
                 Assert.Equal(folder + @"\slide1.jpg", theme.SlideShowArray[5]);
 
                 Assert.True(File.Exists(win.Themes + @"\Ocean\Ocean.theme"));
-                Assert.False(Directory.Exists(win.Root + @"\in\old"));
+                Assert.False(File.Exists(file));
+                Assert.True(File.Exists(win.Root + @"\in\old\notes.txt"));
                 foreach (string name in new[] { @"DesktopBackground\ocean.bmp", "computer.ico", "full.ico", "empty.ico", "arrow.cur", "asterisk.wav", "slide1.jpg" })
                     Assert.True(File.Exists(win.Themes + @"\Ocean\" + name), name);
             }
@@ -102,6 +107,23 @@ DisplayName=Ocean Breeze
                 Assert.Equal(folder + @"\asterisk.wav", parser.SoundArray[0]);
                 Assert.Equal("0 0 128", parser.ColorArray[4]);
                 Assert.Equal("0 0 0", parser.ColorArray[31]);
+            }
+        }
+
+        [Fact]
+        public void ParsesAThemeLyingDirectlyInTheThemesFolderWithABareWallpaperName()
+        {
+            using (var win = new TestWindows())
+            {
+                var theme = new Theme(win.Write(@"user\AppData\Local\Microsoft\Windows\Themes\Flat.theme", @"[Control Panel\Desktop]
+Wallpaper=flat.bmp
+TileWallpaper=1
+
+"), null, null);
+
+                Assert.Equal(win.Themes, theme.ThemeLocation);
+                Assert.Equal("Flat.theme", theme.ThemeFileName);
+                Assert.Equal("flat.bmp", theme.DesktopArray[0]);
             }
         }
 
@@ -152,6 +174,18 @@ Item1Path=%SystemRoot%\b
 
                 Assert.Equal(new[] { "1000", "1", "", "", "", @"%SystemRoot%\a", @"%SystemRoot%\b", @"%SystemRoot%\c" },
                     new List<string>(parser.SlideShowArray).GetRange(0, 8).ToArray());
+
+                // a short section whose item number runs past its line count
+                parser = new ThemeParser(null);
+                parser.Analyze(win.Write(@"in\few\Few.theme", @"[Slideshow]
+Interval=1000
+Shuffle=1
+Item4Path=%SystemRoot%\e
+
+"));
+                parser.GenerateArrays();
+
+                Assert.Equal(@"%SystemRoot%\e", parser.SlideShowArray[9]);
             }
         }
     }

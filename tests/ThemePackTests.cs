@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Deployment.Compression;
 using ThemeDLL;
@@ -35,6 +37,68 @@ namespace ThemeConverter.Tests
                 Assert.Equal("Ocean Breeze", theme.Name);
                 Assert.Equal(folder + @"\DesktopBackground\sea.jpg", theme.DesktopArray[0]);
                 Assert.Equal("NormalSize", theme.VisualArray[3]);
+
+                // a display name that is a resource reference keeps the pack's own name
+                var resourcePack = new ThemePack(Pack(win, "Resource.themepack"), false);
+                resourcePack.ProcessThemePack();
+
+                Assert.Equal(@"%USERPROFILE%\AppData\Local\Microsoft\Windows\Themes\Forest\Forest.theme", resourcePack.ThemeFile);
+                Assert.Contains(@"Wallpaper=%USERPROFILE%\AppData\Local\Microsoft\Windows\Themes\Forest\DesktopBackground\tree.jpg",
+                    File.ReadAllText(win.Themes + @"\Forest\Forest.theme"));
+            }
+        }
+
+        [Fact]
+        public void MakingAPackThatKeepsTheThemeInstalledLeavesItsFolderWhole()
+        {
+            using (var win = new TestWindows())
+            {
+                const string folder = @"%USERPROFILE%\AppData\Local\Microsoft\Windows\Themes\Sea";
+                string theme = win.Write(@"user\AppData\Local\Microsoft\Windows\Themes\Sea\Sea.theme", @"[Theme]
+DisplayName=Sea
+
+[Control Panel\Desktop]
+Wallpaper=" + folder + @"\DesktopBackground\sea.jpg
+");
+                string original = File.ReadAllText(theme);
+                win.Write(@"user\AppData\Local\Microsoft\Windows\Themes\Sea\DesktopBackground\sea.jpg", "sea");
+                win.Write(@"user\AppData\Local\Microsoft\Windows\Themes\Sea\notes.doc", "the user's own file");
+                win.Write(@"user\AppData\Local\Microsoft\Windows\Themes\Sea\Other\extra.dat", "kept aside");
+                win.Write(@"user\AppData\Local\Microsoft\Windows\Themes\Sea.theme", "parked by an earlier run that failed");
+
+                new ThemePack(win.Root + @"\Sea.themepack", false).MakeThemePack(folder + @"\Sea.theme", folder, true);
+
+                Assert.True(File.Exists(win.Root + @"\Sea.themepack"));
+                Assert.Equal(original, File.ReadAllText(theme));
+                Assert.False(File.Exists(win.Themes + @"\Sea.theme"));
+                Assert.True(File.Exists(win.Themes + @"\Sea\notes.doc"));
+                Assert.True(File.Exists(win.Themes + @"\Sea\Other\extra.dat"));
+            }
+        }
+
+        [Fact]
+        public void AZipThatCannotBeReadShowsItsErrorOnceAndGivesNoThemes()
+        {
+            using (var win = new TestWindows())
+            using (var answer = new Timer { Interval = 200 })
+            {
+                File.WriteAllText(win.Root + @"\broken.zip", "not a zip");
+                var boxes = new HashSet<Form>();
+                answer.Tick += (sender, e) =>
+                {
+                    foreach (Form open in Application.OpenForms.Cast<Form>().ToArray())
+                    {
+                        boxes.Add(open);
+                        open.Close();
+                    }
+                };
+                answer.Start();
+                var zip = new ThemeZip(win.Root + @"\broken.zip", win.Root, false);
+
+                zip.ProcessZipFile();
+
+                Assert.Single(boxes);
+                Assert.Empty(zip.ThemeFiles);
             }
         }
 

@@ -41,7 +41,7 @@ namespace ThemeDLL
         {
             cab.Pack(dir, true, CompressionLevel.Max,progHandler);
             // Ends this worker thread through ThreadAbortException.
-            t.Abort();
+            Thread.CurrentThread.Abort();
         }
         public void ExtractFile(String outputFolder, string file)
         {
@@ -67,7 +67,7 @@ namespace ThemeDLL
             t = new Thread(new ThreadStart(extractAll));
             t.Start();
         }
-        public void extractAll()
+        private void extractAll()
         {
             List<String> names = new List<string>();
             // Entries that would resolve outside dir are dropped without notice.
@@ -77,7 +77,7 @@ namespace ThemeDLL
                     names.Add(name);
             }
             cab.UnpackFiles(names, dir, null, progHandler);
-            t.Abort();
+            Thread.CurrentThread.Abort();
         }
         public String[] GetContents()
         {

@@ -65,7 +65,7 @@ namespace ThemeDLL
             catch (Exception x)
             {   
                 Console.WriteLine("Error occured with extracting Icon " + filename + "\nError Message: " + x.Message);
-                return;  
+                throw;
             }
             
 
@@ -77,10 +77,12 @@ namespace ThemeDLL
         {
             this.iconCount = prevPointer.iconCount;
             this.filename = prevPointer.filename;
-            this.thisCur = prevPointer.thisCur;
-            this.curIco = prevPointer.curIco;
+            // The copy loads its own cursor and clones the icons, because each instance's
+            // finalizer releases what it holds.
+            this.cursorHandle = LoadCursorFromFile(filename);
+            this.thisCur = new Cursor(cursorHandle);
+            this.curIco = Array.ConvertAll(prevPointer.curIco, ico => (Icon)ico.Clone());
             this.imgCur = prevPointer.imgCur;
-            this.cursorHandle = prevPointer.cursorHandle;
         }
         #endregion
 
@@ -144,7 +146,7 @@ namespace ThemeDLL
             int animation = 0;
 
             System.Windows.Forms.Panel x = new Panel();
-            int count = ExtractIconEx(filename, 0, null, null, 0);
+            int count = ExtractIconEx(filename, -1, null, null, 0);
 
             cursorHandle = LoadCursorFromFile(filename);
             thisCur = new Cursor(cursorHandle);
@@ -195,6 +197,9 @@ namespace ThemeDLL
             }
           
             gfx.Dispose();
+            graph.Dispose();
+            bit.Dispose();
+            x.Dispose();
             return animation;
 
         }
@@ -224,6 +229,10 @@ namespace ThemeDLL
 
             // DI_NORMAL
             DrawIconEx(gfx.GetHdc(), 26, 26, thisCur.Handle, width, height, selectedIcon, brush, 3);
+            gfx.ReleaseHdc();
+            gfx.Dispose();
+            graph.Dispose();
+            bit.Dispose();
 
             selectedIcon++;
 

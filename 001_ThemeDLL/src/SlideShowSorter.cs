@@ -15,9 +15,8 @@ namespace ThemeDLL
         {
             // At least six slots, so slot 5 (the first image) always exists.
             ITEMSIZE = 6;
-            // The array grows to the number of input lines so numbered items fit. For example, 10
-            // lines allow slots 0 to 9, i.e. images Item0 to Item4. A file whose item numbers
-            // exceed its line count minus 6 would index past the end.
+            // The array starts at the number of input lines, and AddItem grows it to the highest
+            // item number plus six when the numbers run past that.
             if (itemArray.Length > 6)
             {
                 ITEMSIZE = itemArray.Length;
@@ -68,6 +67,11 @@ namespace ThemeDLL
                 // Offset 5 skips the five named settings in slots 0 to 4, so Item3 lands in slot
                 // 8.
                 i = i + 5;
+                if (i >= ITEMSIZE)
+                {
+                    ITEMSIZE = i + 1;
+                    Array.Resize(ref items, ITEMSIZE);
+                }
                 items[i] = s1.Substring(s1.IndexOf("=") + 1);
             }
                        

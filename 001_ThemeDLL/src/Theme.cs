@@ -249,9 +249,8 @@ namespace ThemeDLL
                 slideShowArray = null;
                 visualArray = Globalvars.VISUALAERO;
                 metricArray = null;
-                // fileName is only a local parameter here; themeFileName stays empty for the
-                // factory theme.
-                fileName = "aero.theme";
+                // The factory theme is saved and applied as aero.theme in its folder.
+                themeFileName = "aero.theme";
                 // The folder is kept with its environment variable unexpanded. Every file
                 // operation in this class expands it at the point of use.
                 themeLocation = @"%SystemRoot%\Resources\Themes";
@@ -391,6 +390,7 @@ namespace ThemeDLL
             else
                 screenSaver = "";
             mtsm = new string(origTheme.mtsm.ToCharArray());
+            themeColor = origTheme.themeColor;
         }
 
         #endregion
@@ -399,13 +399,12 @@ namespace ThemeDLL
 
         /// <summary>
         /// A theme counts as valid while at least one of the icon, cursor, desktop or sound groups
-        /// has a non-empty entry. Starting at 5 and subtracting at most 4 means the count only
-        /// reaches 0 when all four are missing or blank. With all four invalid, 5 - 4 = 1, which is
-        /// still above 0.
+        /// has a non-empty entry. Starting at 4 and subtracting at most 4 means the count only
+        /// reaches 0 when all four are missing or blank.
         /// </summary>
         private bool DetermineThemeValid()
         {
-            int count = 5;
+            int count = 4;
             if (!ArrayValid(iconArray))
                 --count;
             if (!ArrayValid(cursorArray))
@@ -693,10 +692,9 @@ namespace ThemeDLL
                     iconArray[i] = Globalvars.ICONS[i];
                 }
 
-                // Runs on the whole string, so a "path,index" entry fails here, because that file
-                // name does not exist, and is replaced by the default before the comma branch. The
+                // A "path,index" entry is checked in the comma branch below, by its file part. The
                 // default itself may carry ",index".
-                if (File.Exists(Environment.ExpandEnvironmentVariables(iconArray[i])) == false)
+                if (!iconArray[i].Contains(",") && File.Exists(Environment.ExpandEnvironmentVariables(iconArray[i])) == false)
                 {
                     iconArray[i] = Globalvars.ICONS[i];
                 }
@@ -1553,12 +1551,14 @@ namespace ThemeDLL
         /// <summary>
         /// The [Slideshow] section is written only for Windows 7, and only when the theme's
         /// background folder holds more than one file. A folder with a single image keeps just the
-        /// static wallpaper. Directory.GetFiles throws if the folder does not exist.
+        /// static wallpaper. A theme without that folder, such as one with no wallpaper, counts as
+        /// having no files.
         /// </summary>
         public void writeSlideshow()
         {
             int indexVal = 0;
-            string[] slideShows = Directory.GetFiles(Environment.ExpandEnvironmentVariables(themeLocation + @"\DesktopBackground"));
+            string backgroundFolder = Environment.ExpandEnvironmentVariables(themeLocation + @"\DesktopBackground");
+            string[] slideShows = Directory.Exists(backgroundFolder) ? Directory.GetFiles(backgroundFolder) : new string[0];
 
             //check to make sure theme has background
                 if (OsVersion == OsType.Win7 && slideShows.Length > 1)
@@ -1747,8 +1747,7 @@ namespace ThemeDLL
 
         /// <summary>
         /// Opening the .theme file through the shell applies it. The return value reports only that
-        /// a location was set, not that applying succeeded. The factory theme has a location but an
-        /// empty file name, so it opens the folder path.
+        /// a location was set, not that applying succeeded.
         /// </summary>
         public bool ApplyTheme()
         {

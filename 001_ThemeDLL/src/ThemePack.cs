@@ -115,6 +115,7 @@ namespace ThemeDLL
             // ExtractAll returns.
             cab.ExtractAll(Environment.ExpandEnvironmentVariables(folder), ref progressHandler);
             progForm.ShowDialog();
+            progressHandler -= progForm.updateProgress;
 
             themeFile = folder + @"\" + themeName + ".theme";
             CheckInsideFolder(folder, themeFile);
@@ -146,8 +147,9 @@ namespace ThemeDLL
 
                 extenstion = 1;
 
-                //renames folder and .theme file to match with "displayname=" field
-                if (!themeName.ToLower().Equals(folder.ToLower().Substring(folder.LastIndexOf(@"\") + 1)))
+                //renames folder and .theme file to match with "displayname=" field, unless it is a
+                //resource reference ("@themeui.dll,-2013") or holds characters a file name can't
+                if (!themeName.ToLower().Equals(folder.ToLower().Substring(folder.LastIndexOf(@"\") + 1)) && !themeName.StartsWith("@") && themeName.IndexOfAny(Path.GetInvalidFileNameChars()) < 0)
                 {
                     string newFolder = Environment.ExpandEnvironmentVariables(folder.Remove(folder.LastIndexOf(@"\") + 1) + themeName);
 
@@ -202,10 +204,10 @@ namespace ThemeDLL
                     else if (textLine.Contains(@"%USERPROFILE%\AppData\Local\Microsoft\Windows\Themes")) //DisplayName=%USERPROFILE%\AppData\Local\Microsoft\Windows\Themes\TestTheme
                     {
                         string valueName = textLine.Remove(textLine.IndexOf("=") + 1);
-                        // Keeps only the last path segment and rebuilds the path under the current
-                        // folder, so values written for the theme's earlier folder follow the
-                        // rename.
-                        string valueData = textLine.Substring(textLine.LastIndexOf(@"\") + 1);
+                        // Keeps the path below the theme's earlier folder and rebuilds it under the
+                        // current folder, so values written for that folder follow the rename.
+                        string valueData = textLine.Substring(textLine.IndexOf(@"Windows\Themes\") + 15);
+                        valueData = valueData.Substring(valueData.IndexOf(@"\") + 1);
 
                         valueName = valueName + folder + @"\" + valueData;
                         wFile.WriteLine(valueName);
@@ -247,8 +249,9 @@ namespace ThemeDLL
                 if (SaveFolder)
                 {
                     // The original theme file is parked in the themes folder under its own name,
-                    // because it is deleted below and moved back once packing is done.
-                    File.Copy(Environment.ExpandEnvironmentVariables(themeFile), Environment.ExpandEnvironmentVariables(@"%USERPROFILE%\AppData\Local\Microsoft\Windows\Themes") + @"\" + themeName);
+                    // because it is deleted below and moved back once packing is done. A copy left
+                    // there by an earlier failed run is replaced.
+                    File.Copy(Environment.ExpandEnvironmentVariables(themeFile), Environment.ExpandEnvironmentVariables(@"%USERPROFILE%\AppData\Local\Microsoft\Windows\Themes") + @"\" + themeName, true);
                 }
                 
                 StreamReader rFile = new StreamReader(Environment.ExpandEnvironmentVariables(themeFile));
@@ -374,8 +377,9 @@ namespace ThemeDLL
                 //Adding to .cab/.themepack file process...
                 progForm = new ProgressForm("Making Themepack");
                 progressHandler += progForm.updateProgress;
-                AddToCabFile(fileList, folder);
+                AddToCabFile(fileList, folder, SaveFolder);
                 progForm.ShowDialog();
+                progressHandler -= progForm.updateProgress;
 
                 // Drops the cab reference before the theme file and folder are deleted.
                 cab = null;
@@ -402,27 +406,28 @@ namespace ThemeDLL
         /// </summary>
         /// <param name="fileList">Files for adding to .cab/.themepack file</param>
         /// <param name="inFolder">Input folder path from which file is added.</param>
-        private void AddToCabFile(List<string> fileList, string inFolder)
+        /// <param name="saveFolder">The folder is kept, so nothing is deleted from it and it is packed whole</param>
+        private void AddToCabFile(List<string> fileList, string inFolder, bool saveFolder)
         {
             string [] folderFiles = Directory.GetFiles(Environment.ExpandEnvironmentVariables(inFolder));
 
             foreach (string file in folderFiles)
             {
                 // Text files are always kept. Any other top-level file that was not collected is
-                // deleted from the input folder before the cab is built.
+                // deleted from the input folder before the cab is built, unless the folder is kept.
                 if (file.ToLower().Contains(".txt") || file.ToLower().Contains(".text"))
                 {
                     fileList.Add(file);
                 }
 
-                if (!fileList.Contains(file))
+                if (!saveFolder && !fileList.Contains(file))
                 {
                     File.Delete(file);
                 }
             }
 
-            // The "other" subfolder is always removed before packing.
-            if (Directory.Exists(Environment.ExpandEnvironmentVariables(inFolder) + @"\other"))
+            // The "other" subfolder is removed before packing, unless the folder is kept.
+            if (!saveFolder && Directory.Exists(Environment.ExpandEnvironmentVariables(inFolder) + @"\other"))
             {
                 ForceDeleteDirectory(Environment.ExpandEnvironmentVariables(inFolder) + @"\other");
             }

@@ -92,7 +92,7 @@ namespace ThemeDLL
         /// <summary>
         /// Default contructor for Theme Parser
         /// </summary>
-        /// <param name="tempDir">The Directory of the .theme File thats being Parsed</param>
+        /// <param name="tempDir">A temporary folder holding the .theme File thats being Parsed: its other files go to Other and it is deleted; null leaves the theme's folder as it is</param>
         public ThemeParser(string tempDir)
         {
             tempDirectory = tempDir;
@@ -307,7 +307,6 @@ namespace ThemeDLL
             else if (folderFiles.ToLower().StartsWith(Environment.ExpandEnvironmentVariables(FINALFOLDER).ToLower()))
             {
                 temp = folderFiles.Remove(folderFiles.LastIndexOf("\\"));
-                temp = temp.Substring(temp.LastIndexOf("\\"));
                 if (temp.ToLower().Equals(Environment.ExpandEnvironmentVariables(FINALFOLDER).ToLower()) == false)
                 {
                     temp = temp.Substring(temp.LastIndexOf("\\") + 1);
@@ -343,7 +342,6 @@ namespace ThemeDLL
                 changed = true;
                 temp = folderFiles.Substring(folderFiles.LastIndexOf("\\") + 1);
 
-                tempDirectory = folderFiles.Remove(folderFiles.LastIndexOf("\\"));
                 themesFolder = "%USERPROFILE%\\AppData\\Local\\Microsoft\\Windows\\Themes\\" + temp.Remove(temp.LastIndexOf("."));
 
                 Directory.CreateDirectory(Environment.ExpandEnvironmentVariables(themesFolder));
@@ -360,12 +358,19 @@ namespace ThemeDLL
 
 
 
-            temp = fileReader.ReadLine();
-            while (!fileReader.EndOfStream)
+            try
             {
-                determineString(temp.Trim());
                 temp = fileReader.ReadLine();
+                while (!fileReader.EndOfStream)
+                {
+                    determineString(temp.Trim());
+                    temp = fileReader.ReadLine();
 
+                }
+            }
+            finally
+            {
+                fileReader.Close();
             }
 
             if (Directory.Exists(this.tempDirectory))
@@ -425,7 +430,7 @@ namespace ThemeDLL
                 if (line != null)
                 {
 
-                    if (temp.Contains(",") == true && !temp.ToLower().Contains("%SystemRoot%"))
+                    if (temp.Contains(",") == true && !temp.ToLower().Contains("%systemroot%"))
                     {
                         temp = temp.Remove(temp.LastIndexOf(","));
                     }
@@ -554,6 +559,9 @@ namespace ThemeDLL
                     {
                         screenSaver = "";
                     }
+                    bootlist.Add(line);
+                    bootlist.Add("SCRNSAVE.EXE=" + screenSaver);
+                    bootlist.Add("");
                     break;
 
                 case MASTERHEADER:
@@ -565,6 +573,8 @@ namespace ThemeDLL
                     }
 
                     mtsm = temp.Substring(temp.IndexOf("=") + 1);
+                    MasterList.Add(line);
+                    MasterList.Add("MTSM=" + mtsm);
 
                     temp = fileReader.ReadLine();
                     if (temp == null)
@@ -578,6 +588,7 @@ namespace ThemeDLL
                     }
 
                     themeColor = temp.Substring(temp.IndexOf("=") + 1);
+                    MasterList.Add("ThemeColorBPP=" + themeColor);
                     break;
 
                 case "":
@@ -741,7 +752,7 @@ namespace ThemeDLL
         }
 
         /// <summary>
-        /// Moves a file that lies in the theme's own folder; files elsewhere are copied and left in place
+        /// Moves a file that lies in the working folder the parser was given; files elsewhere are copied and left in place
         /// </summary>
         /// <param name="source">The referenced file</param>
         /// <param name="destination">The new file path</param>
@@ -757,7 +768,7 @@ namespace ThemeDLL
                     return;
                 }
             }
-            File.Copy(source, destination);
+            File.Copy(source, destination, true);
         }
 
         /// <summary>
@@ -813,7 +824,7 @@ namespace ThemeDLL
 
                     tempy = temp.Substring(temp.IndexOf("=") + 1);
 
-                    if (tempy.Contains("."))
+                    if (tempy.Contains(".") && tempy.Contains("\\"))
                     {
                         tempy = tempy.Remove(tempy.LastIndexOf("\\"));
                     }

@@ -167,6 +167,7 @@ namespace ThemeDLL
 					zip.ExtractAll(extractFolder, ref progressHandler);
 
 					progForm.ShowDialog();
+					this.progressHandler -= progForm.updateProgress;
 				}
 
 
@@ -174,6 +175,7 @@ namespace ThemeDLL
 			catch (Exception e)
 			{
 				MessageBox.Show("ThemeZip Error: "+e.ToString());
+				return;
 			}
 
 			// themeFolder keeps its environment variables unexpanded. They are expanded at each
@@ -282,7 +284,7 @@ namespace ThemeDLL
 					}
 					else
 					{
-						themeFiles.Add(tempFolder + "\\" + fileName + ".theme");
+						themeFiles.Add(Environment.ExpandEnvironmentVariables(tempFolder + "\\" + fileName + ".theme"));
 					}
 
 					Directory.CreateDirectory(Environment.ExpandEnvironmentVariables(tempFolder));
@@ -468,7 +470,7 @@ namespace ThemeDLL
 
 					// This uses the same suffix rule as the entry added to themeFiles, so the
 					// written file matches the recorded path.
-					if (tempFolder.Contains("(")&&themes!=0)
+					if (tempFolder.EndsWith(")")&&themes!=0)
 					{
 						fileString = fileName + " (" + themes + ").theme";
 					}
@@ -617,9 +619,9 @@ namespace ThemeDLL
 				{
 					// With SaveFolder set, a copy of the original theme is parked in the user
 					// theme folder and moved back after zipping, because the theme file here is
-					// rewritten and later deleted. File.Copy throws if a file of that name is
-					// already there.
-					File.Copy(Environment.ExpandEnvironmentVariables(inThemeFile), Environment.ExpandEnvironmentVariables(USERFOLDER) + "\\" + themeFileName);
+					// rewritten and later deleted. A copy left there by an earlier failed run is
+					// replaced.
+					File.Copy(Environment.ExpandEnvironmentVariables(inThemeFile), Environment.ExpandEnvironmentVariables(USERFOLDER) + "\\" + themeFileName, true);
 				}
 
 				tFileReader = new StreamReader(Environment.ExpandEnvironmentVariables(inThemeFile));
@@ -716,9 +718,10 @@ namespace ThemeDLL
 				
 				// Progress reaches the form through progressHandler. ShowDialog blocks until the
 				// form is closed.
-				AddToZipFile(fileList,Environment.ExpandEnvironmentVariables(inFolder));
+				AddToZipFile(fileList,Environment.ExpandEnvironmentVariables(inFolder),SaveFolder);
 
 				progForm.ShowDialog();
+				this.progressHandler -= progForm.updateProgress;
 				zip = null;
 
 
@@ -749,10 +752,12 @@ namespace ThemeDLL
 		/// </summary>
 		/// <param name="fileList">List of files to add</param>
 		/// <param name="inFolder">path to the folder that has the theme's resources</param>
-		private void AddToZipFile(List<String> fileList,String inFolder)
+		/// <param name="saveFolder">the folder is kept, so nothing is deleted from it and it is zipped whole</param>
+		private void AddToZipFile(List<String> fileList,String inFolder,bool saveFolder)
 		{
-			// Only top-level files are examined. Every file not in fileList is deleted from
-			// inFolder before zipping. Names containing ".txt" or ".text" anywhere are kept.
+			// Only top-level files are examined. Unless the folder is kept, every file not in
+			// fileList is deleted from inFolder before zipping. Names containing ".txt" or ".text"
+			// anywhere are kept.
 			String[] files= Directory.GetFiles(inFolder);
 
 			foreach (String file in files)
@@ -762,15 +767,15 @@ namespace ThemeDLL
                     fileList.Add(file);
                 }
 				
-				if (!fileList.Contains(file))
+				if (!saveFolder && !fileList.Contains(file))
 				{
 
 					File.Delete(file);
 				}
 			}
 
-            // The Other subfolder is removed, so its contents are not packed.
-            if (Directory.Exists(inFolder + "\\other"))
+            // The Other subfolder is removed, so its contents are not packed, unless the folder is kept.
+            if (!saveFolder && Directory.Exists(inFolder + "\\other"))
             {
                 ForceDeleteDirectory(inFolder + "\\other");
             }
@@ -806,7 +811,7 @@ namespace ThemeDLL
 						operatingSystem = OsType.Win95;
 						break;
 					case 10:
-						if (vs.Revision.ToString() == "2222A")
+						if (vs.Build == 2222)
 						{
 							operatingSystem = OsType.Win98SE;
 						}

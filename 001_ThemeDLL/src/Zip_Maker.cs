@@ -45,7 +45,7 @@ namespace ThemeDLL
             zip.Pack(dir, true, CompressionLevel.Max, progHandler);
             // Abort on the current thread raises ThreadAbortException, which ends this worker
             // thread.
-            t.Abort();
+            Thread.CurrentThread.Abort();
         }
         public void ExtractFile(String outputFolder, string file)
         {
@@ -82,7 +82,7 @@ namespace ThemeDLL
                     names.Add(name);
             }
             zip.UnpackFiles(names, dir, null, progHandler);
-            t.Abort();
+            Thread.CurrentThread.Abort();
         }
         public String[] GetContents()
         {

@@ -86,6 +86,7 @@ namespace Win7_Theme_Converter
                 if (openFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     themeFile = openFileDialog1.FileName;
+                    openSelectedDirectory = System.IO.Path.GetDirectoryName(themeFile);
                     txtTheme98.Text = themeFile.Substring(themeFile.LastIndexOf("\\") + 1);
                     System.Environment.CurrentDirectory = openCurrentDirectory;
                     openFileDialog1.InitialDirectory = openSelectedDirectory;
@@ -106,11 +107,14 @@ namespace Win7_Theme_Converter
 
             NameTheme rename_theme = new NameTheme();
 
+            // the previous preview is released, so its wallpaper file is no longer held open
+            if (picDesktop.Image != null)
+                picDesktop.Image.Dispose();
             picDesktop.Image = null;
             picDesktop.SizeMode = PictureBoxSizeMode.StretchImage;
             btnApply.Enabled = false;
 
-            ext = themeFile.Substring(themeFile.LastIndexOf("."));
+            ext = System.IO.Path.GetExtension(themeFile);
             try
             {
                
@@ -166,6 +170,7 @@ namespace Win7_Theme_Converter
                         {
                             MessageBox.Show("Theme file is invalid. Theme file list files that don't exist.");
                             txtTheme98.Text = "";
+                            tempTheme = null;
                             break;
                         }
                         else
@@ -296,6 +301,7 @@ namespace Win7_Theme_Converter
             if (saveFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 string packfile = saveFileDialog1.FileName;
+                saveSelectedDirectory = System.IO.Path.GetDirectoryName(packfile);
                 pack = new ThemeDLL.ThemePack(packfile, false);
 				pack.MakeThemePack(tempTheme.ThemeLocation + "\\" + tempTheme.ThemeFileName, tempTheme.ThemeLocation, preserve);
                 System.Environment.CurrentDirectory = saveCurrentDirectory;
@@ -329,6 +335,7 @@ namespace Win7_Theme_Converter
             if (saveFileDialog2.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 string zipfile = saveFileDialog2.FileName;
+                saveSelectedDirectory = System.IO.Path.GetDirectoryName(zipfile);
                 zip = new ThemeDLL.ThemeZip(zipfile, null, false);
                 zip.MakeZippedTheme(tempTheme.ThemeLocation + "\\" + tempTheme.ThemeFileName, tempTheme.ThemeLocation, zipfile, preserve);
 

@@ -144,14 +144,14 @@ static int frame_count(const char *path)
     return frames > 0 ? frames : 1;
 }
 
-/* Shell32: 0 for a missing file; otherwise one icon, handed out in the arrays given. */
+/* Shell32: 0 for a missing file; otherwise one icon, handed out in the arrays given. With no
+ * arrays, index -1 asks for the number of icons, and any other index extracts none. */
 int ExtractIconEx(const char *file, int index, void **large, void **small, int count)
 {
-    (void)index;
     if (!file || !file_exists(file))
         return 0;
     if (!large && !small)
-        return 1;
+        return index == -1;
     if (count < 1)
         return 0;
     if (large)
