@@ -391,9 +391,6 @@ namespace ThemeDLL
             {
                 ForceDeleteDirectory(tempDirectory);
             }
-
-
-            fileReader.Close();
         }
         
         /// <summary>
