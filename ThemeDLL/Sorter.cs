@@ -72,7 +72,7 @@ namespace ThemeDLL
         /// Implementations read line arrayCount, and may advance arrayCount past any further lines
         /// they consume.
         /// </summary>
-        protected abstract void AddItem(ref int arrayCount, ref string[] soundList);
+        protected abstract void AddItem(ref int arrayCount, ref string[] itemArray);
     }//end sorter
 
     /// <summary>
@@ -97,44 +97,44 @@ namespace ThemeDLL
          * Postcondition: string is placed in the correct position within the array of strings, items               *
          ***********************************************************************************************************/
 
-        protected override void AddItem(ref int arrayCount, ref string[] iconArray)
+        protected override void AddItem(ref int arrayCount, ref string[] cursorArray)
         {
             // Lines with no known prefix are ignored; the value is everything after the first "=".
-            string icon = iconArray[arrayCount];
+            string cursor = cursorArray[arrayCount];
 
             // Each test includes the "=", so "SizeNS=" cannot match "SizeNWSE=" and vice versa.
-            if (icon.StartsWith("Arrow="))           //Arrow
-                items[0] = icon.Substring(icon.IndexOf("=") + 1);
-            else if (icon.StartsWith("Help="))      //Help
-                items[1] = icon.Substring(icon.IndexOf("=") + 1);
-            else if (icon.StartsWith("AppStarting=")) //working
-                items[2] = icon.Substring(icon.IndexOf("=") + 1);
-            else if (icon.StartsWith("Wait=")) //busy
-                items[3] = icon.Substring(icon.IndexOf("=") + 1);
-            else if (icon.StartsWith("Crosshair=")) //Precession
-                items[4] = icon.Substring(icon.IndexOf("=") + 1);
-            else if (icon.StartsWith("IBeam=")) //Text
-                items[5] = icon.Substring(icon.IndexOf("=") + 1);
-            else if (icon.StartsWith("NWPen=")) //Handwritiing
-                items[6] = icon.Substring(icon.IndexOf("=") + 1);
-            else if (icon.StartsWith("No=")) //unavailable
-                items[7] = icon.Substring(icon.IndexOf("=") + 1);
-            else if (icon.StartsWith("SizeNS=")) //vert
-                items[8] = icon.Substring(icon.IndexOf("=") + 1);
-            else if (icon.StartsWith("SizeWE=")) //horz
-                items[9] = icon.Substring(icon.IndexOf("=") + 1);
-            else if (icon.StartsWith("SizeNWSE=")) //Dgn
-                items[10] = icon.Substring(icon.IndexOf("=") + 1);
-            else if (icon.StartsWith("SizeNESW=")) //Dgn2
-                items[11] = icon.Substring(icon.IndexOf("=") + 1);
-            else if (icon.StartsWith("SizeAll=")) //Move
-                items[12] = icon.Substring(icon.IndexOf("=") + 1);
-            else if (icon.StartsWith("UpArrow=")) //Alternate
-                items[13] = icon.Substring(icon.IndexOf("=") + 1);
-            else if (icon.StartsWith("Hand=")) //Alternate
-                items[14] = icon.Substring(icon.IndexOf("=") + 1);
-            else if (icon.StartsWith("DefaultValue=")) //DefaultValue
-                items[15] = icon.Substring(icon.IndexOf("=") + 1);
+            if (cursor.StartsWith("Arrow="))           //Arrow
+                items[0] = cursor.Substring(cursor.IndexOf("=") + 1);
+            else if (cursor.StartsWith("Help="))      //Help
+                items[1] = cursor.Substring(cursor.IndexOf("=") + 1);
+            else if (cursor.StartsWith("AppStarting=")) //working
+                items[2] = cursor.Substring(cursor.IndexOf("=") + 1);
+            else if (cursor.StartsWith("Wait=")) //busy
+                items[3] = cursor.Substring(cursor.IndexOf("=") + 1);
+            else if (cursor.StartsWith("Crosshair=")) //Precession
+                items[4] = cursor.Substring(cursor.IndexOf("=") + 1);
+            else if (cursor.StartsWith("IBeam=")) //Text
+                items[5] = cursor.Substring(cursor.IndexOf("=") + 1);
+            else if (cursor.StartsWith("NWPen=")) //Handwritiing
+                items[6] = cursor.Substring(cursor.IndexOf("=") + 1);
+            else if (cursor.StartsWith("No=")) //unavailable
+                items[7] = cursor.Substring(cursor.IndexOf("=") + 1);
+            else if (cursor.StartsWith("SizeNS=")) //vert
+                items[8] = cursor.Substring(cursor.IndexOf("=") + 1);
+            else if (cursor.StartsWith("SizeWE=")) //horz
+                items[9] = cursor.Substring(cursor.IndexOf("=") + 1);
+            else if (cursor.StartsWith("SizeNWSE=")) //Dgn
+                items[10] = cursor.Substring(cursor.IndexOf("=") + 1);
+            else if (cursor.StartsWith("SizeNESW=")) //Dgn2
+                items[11] = cursor.Substring(cursor.IndexOf("=") + 1);
+            else if (cursor.StartsWith("SizeAll=")) //Move
+                items[12] = cursor.Substring(cursor.IndexOf("=") + 1);
+            else if (cursor.StartsWith("UpArrow=")) //Alternate
+                items[13] = cursor.Substring(cursor.IndexOf("=") + 1);
+            else if (cursor.StartsWith("Hand=")) //Alternate
+                items[14] = cursor.Substring(cursor.IndexOf("=") + 1);
+            else if (cursor.StartsWith("DefaultValue=")) //DefaultValue
+                items[15] = cursor.Substring(cursor.IndexOf("=") + 1);
         }//end addItem
     }
 

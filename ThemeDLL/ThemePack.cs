@@ -57,7 +57,7 @@ namespace ThemeDLL
         /// </summary>
         public void ProcessThemePack()
         {
-            int extenstion = 1;
+            int copyNumber = 1;
             List<string> textLines = new List<string>();
 
             cab = new Cab_Maker(packFile);
@@ -83,7 +83,7 @@ namespace ThemeDLL
             {
                 // The pre-increment makes the first suffix " (2)", so a second copy of "Ocean"
                 // lands in "Ocean (2)" and not "Ocean (1)".
-                this.folder += " (" + ++extenstion + ")";
+                this.folder += " (" + ++copyNumber + ")";
             }
 
             while (Directory.Exists(Environment.ExpandEnvironmentVariables(folder)))
@@ -92,7 +92,7 @@ namespace ThemeDLL
                 // "Ocean (3)" and so on until a folder name is free. This relies on the suffix
                 // having been added just above; a theme name that itself contains "(" would be cut
                 // at that bracket.
-                folder = folder.Remove(folder.LastIndexOf("(") + 1) + extenstion++ + ")";
+                folder = folder.Remove(folder.LastIndexOf("(") + 1) + copyNumber++ + ")";
             }
 
             // Every target path is checked before anything is created or extracted, so a theme
@@ -145,7 +145,7 @@ namespace ThemeDLL
                 // it is written again later, perhaps under a new name.
                 File.Delete(Environment.ExpandEnvironmentVariables(themeFile));
 
-                extenstion = 1;
+                copyNumber = 1;
 
                 //renames folder and .theme file to match with "displayname=" field, unless it is a
                 //resource reference ("@themeui.dll,-2013") or holds characters a file name can't
@@ -155,7 +155,7 @@ namespace ThemeDLL
 
                     if (Directory.Exists(Environment.ExpandEnvironmentVariables(newFolder)))
                     {
-                        newFolder += " (" + extenstion + ")";
+                        newFolder += " (" + copyNumber + ")";
                     }
 
                     while (Directory.Exists(Environment.ExpandEnvironmentVariables(newFolder)))
@@ -163,7 +163,7 @@ namespace ThemeDLL
                         // Here the counter starts at 1 and is pre-incremented inside the loop, so
                         // the first clash gives " (1)" and later clashes give " (2)", " (3)" and
                         // so on.
-                        newFolder = newFolder.Remove(newFolder.LastIndexOf("(") + 1) + (extenstion += 1) + ")";
+                        newFolder = newFolder.Remove(newFolder.LastIndexOf("(") + 1) + (copyNumber += 1) + ")";
                     }
 
                     //Moving folder
@@ -174,7 +174,7 @@ namespace ThemeDLL
                     //"The Fully Qualified .theme file path"
                     if (folder.Contains("("))
                     {
-                        themeFile = folder + @"\" + themeName + " (" + extenstion + ").theme";
+                        themeFile = folder + @"\" + themeName + " (" + copyNumber + ").theme";
                     }
                     else
                     {

@@ -48,7 +48,7 @@ namespace ThemeDLL
         //Where to get ItemFiles from
         const string THEMEHEADER = "[Theme]";
         const string CURSORHEADER = "[Control Panel\\Cursors]";
-        const string DESKOTPHEADER = "[Control Panel\\Desktop]";
+        const string DESKTOPHEADER = "[Control Panel\\Desktop]";
         const string SOUNDSTRINGSTART = "[AppEvents\\Schemes";
         const string SOUNDHEADER = "[Sounds]";
         const string COLORSHEADER = "[Control Panel\\Colors]";
@@ -378,11 +378,11 @@ namespace ThemeDLL
                 if (Directory.GetFiles(this.tempDirectory).Length > 0)
                 {
                     Directory.CreateDirectory(Environment.ExpandEnvironmentVariables(themesFolder) + "\\Other\\");
-                    string tempifier;
+                    string otherName;
                     foreach (string other in Directory.GetFiles(this.tempDirectory))
                     {
-                        tempifier = other.Substring(other.LastIndexOf("\\") + 1);
-                        File.Move(other, Environment.ExpandEnvironmentVariables(themesFolder) + "\\Other\\" + tempifier.ToLower());
+                        otherName = other.Substring(other.LastIndexOf("\\") + 1);
+                        File.Move(other, Environment.ExpandEnvironmentVariables(themesFolder) + "\\Other\\" + otherName.ToLower());
                     }
                 }
             }
@@ -516,7 +516,7 @@ namespace ThemeDLL
                     StringFileHandler(line, cursorList);
                     break;
 
-                case DESKOTPHEADER:
+                case DESKTOPHEADER:
 
 
                     StringFileHandler(line, desktopList);
@@ -619,10 +619,10 @@ namespace ThemeDLL
         private string CopyFromOld(string file)
         {
             string fileHolder;
-            string fileHappend = "";
+            string indexSuffix = "";
             string firstMatch = "";
             string temp;
-            string tempy;
+            string plusThemesPath;
 
             fileHolder = file;
 
@@ -639,7 +639,7 @@ namespace ThemeDLL
                 if (fileHolder.Contains(",") == true)
                 {
 
-                    fileHappend = fileHolder.Substring(fileHolder.LastIndexOf(","));
+                    indexSuffix = fileHolder.Substring(fileHolder.LastIndexOf(","));
                     fileHolder = fileHolder.Remove(fileHolder.LastIndexOf(","));
                 }
 
@@ -670,20 +670,20 @@ namespace ThemeDLL
                     //Gotta do 32-bit and 64-bit type stuff
                     if (Directory.Exists("C:\\Program Files (x86)\\Plus!\\Themes"))
                     {
-                        tempy = ("C:\\Program Files (x86)\\Plus!\\Themes" + fileHolder);
+                        plusThemesPath = ("C:\\Program Files (x86)\\Plus!\\Themes" + fileHolder);
 
 
-                        if (File.Exists(tempy))
+                        if (File.Exists(plusThemesPath))
                         {
-                            fileHolder = tempy;
+                            fileHolder = plusThemesPath;
                         }
                         else
                         {
-                            tempy = ("C:\\Program Files\\Plus!\\Themes" + fileHolder);
+                            plusThemesPath = ("C:\\Program Files\\Plus!\\Themes" + fileHolder);
 
-                            if (File.Exists(tempy))
+                            if (File.Exists(plusThemesPath))
                             {
-                                fileHolder = tempy;
+                                fileHolder = plusThemesPath;
                             }
                         }
                     }
@@ -721,9 +721,9 @@ namespace ThemeDLL
                 }
 
 
-                if (fileHappend != "")
+                if (indexSuffix != "")
                 {
-                    fileHolder = fileHolder + fileHappend;
+                    fileHolder = fileHolder + indexSuffix;
                 }
 
                 if (firstMatch != "")
@@ -809,7 +809,7 @@ namespace ThemeDLL
 
             string temp;
 
-            string tempy;
+            string valueFolder;
 
             bool run = AddToList(line, list);
             while (!fileReader.EndOfStream)
@@ -819,21 +819,21 @@ namespace ThemeDLL
                 if (locationFine == false && temp.Contains("="))
                 {
 
-                    tempy = temp.Substring(temp.IndexOf("=") + 1);
+                    valueFolder = temp.Substring(temp.IndexOf("=") + 1);
 
-                    if (tempy.Contains(".") && tempy.Contains("\\"))
+                    if (valueFolder.Contains(".") && valueFolder.Contains("\\"))
                     {
-                        tempy = tempy.Remove(tempy.LastIndexOf("\\"));
+                        valueFolder = valueFolder.Remove(valueFolder.LastIndexOf("\\"));
                     }
 
-                    if (!Environment.ExpandEnvironmentVariables(tempy).StartsWith(Environment.ExpandEnvironmentVariables("%systemroot%")))
+                    if (!Environment.ExpandEnvironmentVariables(valueFolder).StartsWith(Environment.ExpandEnvironmentVariables("%systemroot%")))
                     {
-                        if (!Environment.ExpandEnvironmentVariables(tempy).Equals(Environment.ExpandEnvironmentVariables(themesFolder)))
+                        if (!Environment.ExpandEnvironmentVariables(valueFolder).Equals(Environment.ExpandEnvironmentVariables(themesFolder)))
                         {
 
-                            if (!File.Exists(Environment.ExpandEnvironmentVariables(themesFolder) + "\\" + themeName + ".theme") && File.Exists(Environment.ExpandEnvironmentVariables(tempy) + "\\" + themeName + ".theme"))
+                            if (!File.Exists(Environment.ExpandEnvironmentVariables(themesFolder) + "\\" + themeName + ".theme") && File.Exists(Environment.ExpandEnvironmentVariables(valueFolder) + "\\" + themeName + ".theme"))
                             {
-                                File.Move(Environment.ExpandEnvironmentVariables(tempy) + "\\" + themeName + ".theme", Environment.ExpandEnvironmentVariables(themesFolder) + "\\" + themeName + ".theme");
+                                File.Move(Environment.ExpandEnvironmentVariables(valueFolder) + "\\" + themeName + ".theme", Environment.ExpandEnvironmentVariables(themesFolder) + "\\" + themeName + ".theme");
                             }
                             else if (File.Exists(Environment.ExpandEnvironmentVariables(themesFolder) + "\\" + themeName + ".theme"))
                             {
@@ -883,17 +883,17 @@ namespace ThemeDLL
         /// </summary>
         private void NameHandler()
         {
-            string tempicanna;
-            string templineos = fileReader.ReadLine();
-            if (templineos.Contains("DisplayName="))
+            string brandLine;
+            string nameLine = fileReader.ReadLine();
+            if (nameLine.Contains("DisplayName="))
             {
-                themeName = templineos.Substring(templineos.LastIndexOf("=") + 1);
+                themeName = nameLine.Substring(nameLine.LastIndexOf("=") + 1);
 
 
-                tempicanna = fileReader.ReadLine();
-                if (tempicanna.Contains("BrandImage="))
+                brandLine = fileReader.ReadLine();
+                if (brandLine.Contains("BrandImage="))
                 {
-                    brandImage = tempicanna.Substring(tempicanna.LastIndexOf("=") + 1);
+                    brandImage = brandLine.Substring(brandLine.LastIndexOf("=") + 1);
                 }
 
 

@@ -137,8 +137,8 @@ namespace ThemeDLL
 		{
 
 			String fileString, fileT, tempString, fileStringTemp, folderPart;
-			List<String> tName= new List<string>();
-			List<String> tThemeFile = new List<string>();
+			List<String> themeEntries= new List<string>();
+			List<String> referencedNames = new List<string>();
 
 			zip = new Zip_Maker(fileName);
 
@@ -198,49 +198,49 @@ namespace ThemeDLL
 				{
 					// An entry is skipped when its bare name is already listed as a root-level
 					// entry, so the same theme is not installed twice.
-					if (i.ToLower().Contains(".theme")&& !tName.Contains(i))
+					if (i.ToLower().Contains(".theme")&& !themeEntries.Contains(i))
 					{
 						if (i.Contains("\\") || i.Contains("/"))
 						{
 							if (i.Contains("\\"))
 							{
-								if (!tName.Contains(i.Substring(i.LastIndexOf("\\") + 1)))
+								if (!themeEntries.Contains(i.Substring(i.LastIndexOf("\\") + 1)))
 								{
-									tName.Add(i);
+									themeEntries.Add(i);
 								}
 							}
 							else
 							{
-								if (!tName.Contains(i.Substring(i.LastIndexOf("/") + 1)))
+								if (!themeEntries.Contains(i.Substring(i.LastIndexOf("/") + 1)))
 								{
-									tName.Add(i);
+									themeEntries.Add(i);
 								}
 							}
 						}
 						else
 						{
-							tName.Add(i);
+							themeEntries.Add(i);
 						}
 						
 					}
 				}
 
-				foreach (String aa in tName.ToArray())
+				foreach (String themeEntry in themeEntries.ToArray())
 				{
 					// Entries whose path resolves outside extractFolder, e.g. "..\x.theme", are
 					// skipped.
-					if (!IsInsideFolder(extractFolder, extractFolder + aa))
+					if (!IsInsideFolder(extractFolder, extractFolder + themeEntry))
 					{
 						continue;
 					}
 					
-					if (aa.Contains("\\"))
+					if (themeEntry.Contains("\\"))
 					{
-						fileString = aa.Substring(aa.LastIndexOf("\\") + 1);
+						fileString = themeEntry.Substring(themeEntry.LastIndexOf("\\") + 1);
 					}
 					else
 					{
-						fileString = aa;
+						fileString = themeEntry;
 					}
 					
 					if (fileString.Contains("/"))
@@ -291,9 +291,9 @@ namespace ThemeDLL
 					Directory.CreateDirectory(Environment.ExpandEnvironmentVariables(tempFolder) + "\\DesktopBackground");
 					Directory.CreateDirectory(Environment.ExpandEnvironmentVariables(tempFolder) + "\\Other");
 
-					fileReader = new StreamReader(extractFolder + aa);
+					fileReader = new StreamReader(extractFolder + themeEntry);
 					themeContents.Clear();
-					tThemeFile.Clear();
+					referencedNames.Clear();
 
 					// The last line read is not rewritten inside the loop; it is appended as read
 					// after the loop.
@@ -364,10 +364,10 @@ namespace ThemeDLL
 								{
 									tempString = fileStringTemp.Substring(tempString.IndexOf("=")+1);
 
-									// tThemeFile collects the lowercased bare names the theme
+									// referencedNames collects the lowercased bare names the theme
 									// refers to. It decides below whether a file goes to the theme
 									// folder root or to Other.
-									tThemeFile.Add(tempString.Substring(tempString.LastIndexOf("\\") + 1).ToLower());
+									referencedNames.Add(tempString.Substring(tempString.LastIndexOf("\\") + 1).ToLower());
 								}
 								
 							}
@@ -425,7 +425,7 @@ namespace ThemeDLL
 						// Other. Named files are sorted by type. An existing target is never
 						// overwritten; the existence check uses the original case, while the copy
 						// uses the lowercased name.
-						if (type != fileType.Picture && type != fileType.Text && (!(tThemeFile.Contains(fileString.ToLower())||fileString.ToLower().Contains(".theme"))))
+						if (type != fileType.Picture && type != fileType.Text && (!(referencedNames.Contains(fileString.ToLower())||fileString.ToLower().Contains(".theme"))))
 						{
 	
 							if (fileString.Contains("\\"))
