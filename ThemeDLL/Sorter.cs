@@ -85,8 +85,8 @@ namespace ThemeDLL
         public CursorSorter(ref System.Collections.Generic.List<string> CursorList)
             : base(ref CursorList)
         {
-            // Matches Globalvars.CURSORSIZE and the 16 entries of Globalvars.CURSORS.
-            this.ITEMSIZE = 16;
+            // One slot for each of the 16 entries of Globalvars.CURSORS.
+            this.ITEMSIZE = Globalvars.CURSORSIZE;
             createArray();
         }
 

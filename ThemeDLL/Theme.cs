@@ -253,14 +253,14 @@ namespace ThemeDLL
                 themeFileName = "aero.theme";
                 // The folder is kept with its environment variable unexpanded. Every file
                 // operation in this class expands it at the point of use.
-                themeLocation = @"%SystemRoot%\Resources\Themes";
+                themeLocation = Globalvars.RESOURCESFOLDER;
                 themeName = "Windows 7";
                 brandImage = "";
-                SoundSchemeName = "@%SystemRoot%\\System32\\mmres.dll,-800";
+                SoundSchemeName = Globalvars.DEFAULTSOUNDSCHEMENAME;
                 screenSaver = "";
                 changedTheme = false;
                 resourceTheme = false;
-                mtsm = "DABJDKT";
+                mtsm = Globalvars.DEFAULTMTSM;
                 win7Theme = true;
                 winxpTheme = false;
                 classicVisual = false;
@@ -466,7 +466,7 @@ namespace ThemeDLL
                 win7Theme = false;
                 winxpTheme = false;
             }
-            else if (visualArray[0] == @"%WinDir%resources\Themes\luna\luna.msstyles")
+            else if (visualArray[0] == Globalvars.VISUALXP[0])
             {
                 winxpTheme = true;
                 win7Theme = false;
@@ -579,7 +579,7 @@ namespace ThemeDLL
             {
                 // The size is fixed at 16 slots and is indexed by the same position as
                 // cursorArray, so GetCursor(i) matches cursorArray[i].
-                dispcurArray = new Pointer[16];
+                dispcurArray = new Pointer[Globalvars.CURSORSIZE];
                 for (i = 0; i < cursorArray.Length - 1; ++i)
                 {
                     // The empty and null tests come before File.Exists so that the expansion never
@@ -792,7 +792,7 @@ namespace ThemeDLL
         /// </summary>
         private void ChangeFolderName(string newName)
         {
-            string newLocation = "%USERPROFILE%\\AppData\\Local\\Microsoft\\Windows\\Themes\\" + newName;
+            string newLocation = Globalvars.THEMEFOLDER + "\\" + newName;
             string filterFile;
 
             // Commas are stripped from the folder name because icon entries use the last comma to

@@ -78,7 +78,7 @@ namespace ThemeDLL
             }
 
             //Prepare temporary folder for cab extraction target directory.
-            this.folder = @"%USERPROFILE%\AppData\Local\Microsoft\Windows\Themes\" + themeName;
+            this.folder = Globalvars.THEMEFOLDER + @"\" + themeName;
             if (Directory.Exists(Environment.ExpandEnvironmentVariables(folder)))
             {
                 // The pre-increment makes the first suffix " (2)", so a second copy of "Ocean"
@@ -98,7 +98,7 @@ namespace ThemeDLL
             // Every target path is checked before anything is created or extracted, so a theme
             // name or a bundle entry holding ".." or a rooted path makes the method throw while
             // the disk is still untouched.
-            CheckInsideFolder(@"%USERPROFILE%\AppData\Local\Microsoft\Windows\Themes", folder);
+            CheckInsideFolder(Globalvars.THEMEFOLDER, folder);
             foreach (string sFile in files)
             {
                 // Each bundle entry is joined to the folder as given, so an entry such as "..\x"
@@ -167,7 +167,7 @@ namespace ThemeDLL
                     }
 
                     //Moving folder
-                    CheckInsideFolder(@"%USERPROFILE%\AppData\Local\Microsoft\Windows\Themes", newFolder);
+                    CheckInsideFolder(Globalvars.THEMEFOLDER, newFolder);
                     Directory.Move(Environment.ExpandEnvironmentVariables(folder), newFolder);
                     this.folder = newFolder;
                     
@@ -183,7 +183,7 @@ namespace ThemeDLL
                 }
 
                 //Writing file path data to .theme file
-                CheckInsideFolder(@"%USERPROFILE%\AppData\Local\Microsoft\Windows\Themes", themeFile);
+                CheckInsideFolder(Globalvars.THEMEFOLDER, themeFile);
                 // The theme file path is checked again because the display name read from the file
                 // can hold path characters.
                 StreamWriter wFile = new StreamWriter(Environment.ExpandEnvironmentVariables(themeFile)); 
@@ -201,7 +201,7 @@ namespace ThemeDLL
                         valueName = valueName + folder + @"\" + valueData;
                         wFile.WriteLine(valueName);
                     }
-                    else if (textLine.Contains(@"%USERPROFILE%\AppData\Local\Microsoft\Windows\Themes")) //DisplayName=%USERPROFILE%\AppData\Local\Microsoft\Windows\Themes\TestTheme
+                    else if (textLine.Contains(Globalvars.THEMEFOLDER)) //DisplayName=%USERPROFILE%\AppData\Local\Microsoft\Windows\Themes\TestTheme
                     {
                         string valueName = textLine.Remove(textLine.IndexOf("=") + 1);
                         // Keeps the path below the theme's earlier folder and rebuilds it under the
@@ -251,7 +251,7 @@ namespace ThemeDLL
                     // The original theme file is parked in the themes folder under its own name,
                     // because it is deleted below and moved back once packing is done. A copy left
                     // there by an earlier failed run is replaced.
-                    File.Copy(Environment.ExpandEnvironmentVariables(themeFile), Environment.ExpandEnvironmentVariables(@"%USERPROFILE%\AppData\Local\Microsoft\Windows\Themes") + @"\" + themeName, true);
+                    File.Copy(Environment.ExpandEnvironmentVariables(themeFile), Environment.ExpandEnvironmentVariables(Globalvars.THEMEFOLDER) + @"\" + themeName, true);
                 }
                 
                 StreamReader rFile = new StreamReader(Environment.ExpandEnvironmentVariables(themeFile));
@@ -388,7 +388,7 @@ namespace ThemeDLL
 
                 if (SaveFolder)
                 {
-                    File.Move(Environment.ExpandEnvironmentVariables(@"%USERPROFILE%\AppData\Local\Microsoft\Windows\Themes") + @"\" + themeName, Environment.ExpandEnvironmentVariables(saveFile));
+                    File.Move(Environment.ExpandEnvironmentVariables(Globalvars.THEMEFOLDER) + @"\" + themeName, Environment.ExpandEnvironmentVariables(saveFile));
                 }
                 else
                 {

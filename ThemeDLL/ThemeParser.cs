@@ -318,18 +318,18 @@ namespace ThemeDLL
                 }
 
             }
-            else if (folderFiles.ToLower().StartsWith("%SystemRoot%\\Resources\\Themes".ToLower()))
+            else if (folderFiles.ToLower().StartsWith(Globalvars.RESOURCESFOLDER.ToLower()))
             {
                 themesFolder = folderFiles.Remove(folderFiles.LastIndexOf("\\"));
                 resourceTheme = true;
             }
-            else if (folderFiles.ToLower().StartsWith(Environment.ExpandEnvironmentVariables("%SystemRoot%\\Resources\\Themes").ToLower()))
+            else if (folderFiles.ToLower().StartsWith(Environment.ExpandEnvironmentVariables(Globalvars.RESOURCESFOLDER).ToLower()))
             {
                 temp = folderFiles.Remove(folderFiles.LastIndexOf("\\"));
-                if (temp.ToLower().Equals(Environment.ExpandEnvironmentVariables("%SystemRoot%\\Resources\\Themes").ToLower()) == false)
+                if (temp.ToLower().Equals(Environment.ExpandEnvironmentVariables(Globalvars.RESOURCESFOLDER).ToLower()) == false)
                 {
                     temp = temp.Substring(temp.LastIndexOf("\\"));
-                    themesFolder = "%SystemRoot%\\Resources\\Themes\\" + temp;
+                    themesFolder = Globalvars.RESOURCESFOLDER + "\\" + temp;
                 }
                 else
                 {
@@ -342,7 +342,7 @@ namespace ThemeDLL
                 changed = true;
                 temp = folderFiles.Substring(folderFiles.LastIndexOf("\\") + 1);
 
-                themesFolder = "%USERPROFILE%\\AppData\\Local\\Microsoft\\Windows\\Themes\\" + temp.Remove(temp.LastIndexOf("."));
+                themesFolder = FINALFOLDER + "\\" + temp.Remove(temp.LastIndexOf("."));
 
                 Directory.CreateDirectory(Environment.ExpandEnvironmentVariables(themesFolder));
 
@@ -668,9 +668,9 @@ namespace ThemeDLL
                     }
 
                     //Gotta do 32-bit and 64-bit type stuff
-                    if (Directory.Exists("C:\\Program Files (x86)\\Plus!\\Themes"))
+                    if (Directory.Exists(Globalvars.THEMEDIR64))
                     {
-                        plusThemesPath = ("C:\\Program Files (x86)\\Plus!\\Themes" + fileHolder);
+                        plusThemesPath = (Globalvars.THEMEDIR64 + fileHolder);
 
 
                         if (File.Exists(plusThemesPath))
@@ -679,7 +679,7 @@ namespace ThemeDLL
                         }
                         else
                         {
-                            plusThemesPath = ("C:\\Program Files\\Plus!\\Themes" + fileHolder);
+                            plusThemesPath = (Globalvars.THEMEDIR32 + fileHolder);
 
                             if (File.Exists(plusThemesPath))
                             {
@@ -689,7 +689,7 @@ namespace ThemeDLL
                     }
                     else
                     {
-                        fileHolder = "C:\\Program Files\\Plus!\\Themes" + fileHolder;
+                        fileHolder = Globalvars.THEMEDIR32 + fileHolder;
                     }
                 }
 

@@ -50,7 +50,7 @@ namespace Win7_Theme_Converter
         {
             #region set dialogboxes
             // set openfiledialog
-           openFileDialog1.InitialDirectory = System.Environment.ExpandEnvironmentVariables("%USERPROFILE%\\AppData\\Local\\Microsoft\\Windows\\Themes");
+           openFileDialog1.InitialDirectory = System.Environment.ExpandEnvironmentVariables(Globalvars.THEMEFOLDER);
             openFileDialog1.Title = "Open file containing theme";
             openFileDialog1.Filter = "All Filetypes (*.theme, *.zip, *.themepack)|*.theme;*.zip;*.themepack|Theme files (*.Theme)|*.Theme|ThemePack (*.themepack)|*.themepack|zipped Theme (*.zip)|*.zip";
             openFileDialog1.FilterIndex = 1;
@@ -59,7 +59,7 @@ namespace Win7_Theme_Converter
 
             // set savefiledialog
             saveFileDialog1.Title = "Save ThemePack as";
-            saveFileDialog1.InitialDirectory = System.Environment.ExpandEnvironmentVariables("%USERPROFILE%\\AppData\\Local\\Microsoft\\Windows\\Themes");
+            saveFileDialog1.InitialDirectory = System.Environment.ExpandEnvironmentVariables(Globalvars.THEMEFOLDER);
             saveFileDialog1.Filter = "ThemePack (*.themepack)|*.themepack";
             saveFileDialog1.FilterIndex = 1;
             saveFileDialog1.RestoreDirectory = false;
@@ -67,7 +67,7 @@ namespace Win7_Theme_Converter
 
             // set savefiledialog
             saveFileDialog2.Title = "Save Zip File as";
-            saveFileDialog2.InitialDirectory = System.Environment.ExpandEnvironmentVariables("%USERPROFILE%\\AppData\\Local\\Microsoft\\Windows\\Themes");
+            saveFileDialog2.InitialDirectory = System.Environment.ExpandEnvironmentVariables(Globalvars.THEMEFOLDER);
             saveFileDialog2.Filter = "Zip File (*.zip)|*.zip";
             saveFileDialog2.FilterIndex = 1;
             saveFileDialog2.RestoreDirectory = false;
@@ -360,7 +360,7 @@ namespace Win7_Theme_Converter
         private void btnFolder_Click(object sender, EventArgs e)
         {
             // open explorer to Theme folder
-            System.Diagnostics.Process.Start(Environment.ExpandEnvironmentVariables("%USERPROFILE%\\AppData\\Local\\Microsoft\\Windows\\Themes"));
+            System.Diagnostics.Process.Start(Environment.ExpandEnvironmentVariables(Globalvars.THEMEFOLDER));
         }
 
 
