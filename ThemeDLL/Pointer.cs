@@ -12,11 +12,11 @@ namespace ThemeDLL
         #region dllImports
         [DllImport("Shell32.dll")]
         private static extern int ExtractIconEx(string libName, int
-        iconIndex, nint[] largeIcon, nint[] smallIcon, int nIcons);
+        iconIndex, IntPtr[] largeIcon, IntPtr[] smallIcon, int nIcons);
 
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
         [return: MarshalAs(UnmanagedType.Bool)]
-        public static extern bool DestroyIcon(nint hIcon);
+        public static extern bool DestroyIcon(IntPtr hIcon);
         
 
         [DllImport("user32.dll")]

@@ -47,7 +47,7 @@ namespace ThemeDLL
                 {
                     // The default list is indexed by slot, so its order has to match the slot
                     // numbers used in AddItem.
-                    items[j] = (string)Globalvars.SOUND.GetValue(j);
+                    items[j] = Globalvars.SOUND[j];
                 }
             }   
         }
