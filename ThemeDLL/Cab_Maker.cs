@@ -81,10 +81,10 @@ namespace ThemeDLL
         }
         public String[] GetContents()
         {
-            IList<CabFileInfo> zif;
+            IList<CabFileInfo> fileInfos;
             List<String> file = new List<string>();
-            zif = cab.GetFiles();
-            foreach (CabFileInfo f in zif.ToArray())
+            fileInfos = cab.GetFiles();
+            foreach (CabFileInfo f in fileInfos.ToArray())
             {
                 if (f.Path != "")
                 {
@@ -97,10 +97,10 @@ namespace ThemeDLL
         }
         public List<String> GetList()
         {
-            IList<CabFileInfo> zif;
+            IList<CabFileInfo> fileInfos;
             List<String> file = new List<string>();
-            zif = cab.GetFiles();
-            foreach (CabFileInfo f in zif.ToArray())
+            fileInfos = cab.GetFiles();
+            foreach (CabFileInfo f in fileInfos.ToArray())
             {
                 if (f.Path != "")
                 {

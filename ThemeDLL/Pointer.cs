@@ -145,7 +145,7 @@ namespace ThemeDLL
 
             int animation = 0;
 
-            System.Windows.Forms.Panel x = new Panel();
+            System.Windows.Forms.Panel panel = new Panel();
             int count = ExtractIconEx(filename, -1, null, null, 0);
 
             cursorHandle = LoadCursorFromFile(filename);
@@ -164,7 +164,7 @@ namespace ThemeDLL
             Bitmap bit = new Bitmap(64, 64, PixelFormat.Format32bppPArgb);
             Graphics graph = Graphics.FromImage(bit);
 
-            Graphics gfx = Graphics.FromHwnd(x.Handle);
+            Graphics gfx = Graphics.FromHwnd(panel.Handle);
             gfx.DrawImage(bit, 50, 50);
 
             for (int i = 0; i < count; i++)
@@ -199,7 +199,7 @@ namespace ThemeDLL
             gfx.Dispose();
             graph.Dispose();
             bit.Dispose();
-            x.Dispose();
+            panel.Dispose();
             return animation;
 
         }
@@ -210,11 +210,11 @@ namespace ThemeDLL
             Graphics graph = Graphics.FromImage(bit);
 
             Graphics gfx = Graphics.FromHwnd(Hwnd);
-            Brush brus = Brushes.LightGray;
+            Brush grayBrush = Brushes.LightGray;
             IntPtr brush = IntPtr.Zero;
             Type type = typeof(Brush);
             FieldInfo info = type.GetField("nativeBrush", BindingFlags.NonPublic | BindingFlags.Instance);
-            brush = (IntPtr)info.GetValue(brus);
+            brush = (IntPtr)info.GetValue(grayBrush);
 
 
 

@@ -268,21 +268,21 @@ namespace ThemeDLL
             else
             {
                 string imagePath;
-                ThemeParser _theme = new ThemeParser(workingDir);
-                _theme.Analyze(fileName);
+                ThemeParser parser = new ThemeParser(workingDir);
+                parser.Analyze(fileName);
 
                 // The file name is kept apart from the folder because SaveTheme, ChangeName and
                 // ApplyTheme rebuild the full path as themeLocation + "\" + themeFileName.
                 themeFileName = fileName.Substring(fileName.LastIndexOf("\\") + 1);
-                themeLocation = _theme.Folder;
+                themeLocation = parser.Folder;
                 // GenerateArrays must run after Analyze, because the array properties read below
                 // come from it.
-                _theme.GenerateArrays();
+                parser.GenerateArrays();
 
                 //Get Arrays
-                iconArray = _theme.IconArray;
-                cursorArray = _theme.CursorArray;
-                desktopArray = _theme.DesktopArray;
+                iconArray = parser.IconArray;
+                cursorArray = parser.CursorArray;
+                desktopArray = parser.DesktopArray;
                 // An HTML wallpaper (Active Desktop) cannot be shown as a plain background. If
                 // slot 3 carries a path, its file name is taken as an image inside the theme's
                 // DesktopBackground folder and slot 3 is cleared so that it is not written back as
@@ -302,11 +302,11 @@ namespace ThemeDLL
                         DesktopArray[0] = "";
                     }
                 }
-                soundArray = _theme.SoundArray;
-                colorArray = _theme.ColorArray;
-                visualArray = _theme.VisualArray;
-                slideShowArray = _theme.SlideShowArray;
-                metricArray = _theme.MetricArray;
+                soundArray = parser.SoundArray;
+                colorArray = parser.ColorArray;
+                visualArray = parser.VisualArray;
+                slideShowArray = parser.SlideShowArray;
+                metricArray = parser.MetricArray;
                 // A caller-supplied name overrides the DisplayName read from the file.
                 if (_themeName != null)
                 {
@@ -314,16 +314,16 @@ namespace ThemeDLL
                 }
                 else
                 {
-                    themeName = _theme.ThemeName;
+                    themeName = parser.ThemeName;
                 }
-                changedTheme = _theme.ThemeChanged;
-                resourceTheme = _theme.ResourceTheme;
-                brandImage = _theme.BrandImage;
-                SoundSchemeName = _theme.SchemeName;
-                screenSaver = _theme.ScreenSaver;
-                mtsm = _theme.MTSM;
-                themeColor = _theme.ThemeColor;
-	            _theme = null;
+                changedTheme = parser.ThemeChanged;
+                resourceTheme = parser.ResourceTheme;
+                brandImage = parser.BrandImage;
+                SoundSchemeName = parser.SchemeName;
+                screenSaver = parser.ScreenSaver;
+                mtsm = parser.MTSM;
+                themeColor = parser.ThemeColor;
+	            parser = null;
 
                 // This is computed after all arrays are copied because it inspects them.
                 themeValid = DetermineThemeValid();

@@ -86,10 +86,10 @@ namespace ThemeDLL
         }
         public String[] GetContents()
         {
-            IList<ZipFileInfo> zif;
+            IList<ZipFileInfo> fileInfos;
             List<String> file = new List<string>();
-            zif = zip.GetFiles();
-            foreach (ZipFileInfo f in zif.ToArray())
+            fileInfos = zip.GetFiles();
+            foreach (ZipFileInfo f in fileInfos.ToArray())
             {
                 // A root entry has an empty Path, so it gets no leading separator.
                 if (f.Path != "")
@@ -103,10 +103,10 @@ namespace ThemeDLL
         }
         public List<String> GetList()
         {
-            IList<ZipFileInfo> zif;
+            IList<ZipFileInfo> fileInfos;
             List<String> file = new List<string>();
-            zif = zip.GetFiles();
-            foreach (ZipFileInfo f in zif.ToArray())
+            fileInfos = zip.GetFiles();
+            foreach (ZipFileInfo f in fileInfos.ToArray())
             {
                 if (f.Path != "")
                 {
