@@ -19,7 +19,7 @@ namespace ThemeDLL
         string[] desktopArray = null;
         string[] soundArray = null;
         string[] colorArray = null;
-        string screenSaver = null;
+        string screenSaver = "";
         string[] slideShowArray = null;
         string[] visualArray = null;
 

@@ -78,6 +78,24 @@ SCRNSAVE.EXE={R}\in\files\Sea.scr
             }
         }
 
+        [Fact]
+        public void ConvertsAnOldThemeWithNoBootSectionAndWritesAnEmptyScreenSaver()
+        {
+            using (var win = new TestWindows())
+            {
+                foreach (string name in new[] { "Sea.bmp", "computer.ico", "arrow.cur", "working.ani", "asterisk.wav" })
+                    win.Write(@"in\files\" + name, name);
+
+                var theme = new Theme(win.Write(@"in\old\Old98.theme", Old98Theme.Remove(Old98Theme.IndexOf("[boot]"))), null, null);
+                theme.OSVER = OsType.Win7;
+                theme.FillLists();
+                theme.ChangeName("Sea Breeze");
+
+                Assert.Contains("[boot]" + Environment.NewLine + "SCRNSAVE.EXE=" + Environment.NewLine,
+                    File.ReadAllText(win.Themes + @"\Sea Breeze\Sea Breeze.theme"));
+            }
+        }
+
         /// <summary>A theme already in the Themes folder, naming files that do not exist and a library icon that does.</summary>
         private static Theme Installed(TestWindows win)
         {
